@@ -1,0 +1,47 @@
+using System;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Components;
+using Microsoft.JSInterop;
+
+namespace IxmeLor.Pages
+{
+    [Route("/ShortLeave/{TeacherID}")]
+    [Route("/ShortLeave/{TeacherID}/{PanelType}/{Time}")]
+    public partial class ShortLeave
+    {
+        [Inject]
+        private ClientKore Kore { get; set; }
+        [Inject]
+        private NavigationManager NavMan { get; set; }
+        [Parameter]
+        public string TeacherID { get; set; }
+        [Parameter]
+        public string PanelType { get; set; }
+        [Parameter]
+        public string Time { get; set; }
+        private string Msg;
+
+        protected override async Task OnInitializedAsync()
+        {
+            await base.OnInitializedAsync();
+            // A missing login is reported the same way as a missing teacher ID.
+            if(TeacherID == null || Kore.Teacher == null)
+            {
+                Msg = "Invalid Parameters...";
+            }
+            else if(Kore.Teacher.Admin || TeacherID == Kore.Teacher.ID)
+            {
+                // Approval additionally needs admin rights; deletion needs only the check above.
+                if(PanelType == "approv" && Kore.Teacher.Admin)
+                {
+                    
+                }
+                else if(PanelType == "delete")
+                {
+                    
+                }
+            }
+        }
+    }
+}
