@@ -176,7 +176,7 @@ namespace IxmeLor
     }
     // ----------------------- GENARAL LEAVES
     public int MaxGenaralLeavesPerDay = 10;
-    public int MaxShortLeavesPerDay = 10;
+    public int MaxShortLeavesPerDay = 6;
 
     public int StandardGenaralLvePerTch = 20;
     public int StandardSickLvePerTch = 20;

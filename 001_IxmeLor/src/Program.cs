@@ -15,7 +15,7 @@ namespace IxmeLor
             builder.RootComponents.Add<App>("app");
 
             builder.Services.AddScoped(sp => new HttpClient { BaseAddress = new Uri(builder.HostEnvironment.BaseAddress) });
-            builder.Services.AddSingleton<ClientKore>();
+            builder.Services.AddSingleton(new ClientKore() { IsLocalHost = builder.HostEnvironment.IsDevelopment() });
 
             await builder.Build().RunAsync();
         }

@@ -106,10 +106,6 @@ namespace IxmeLor.Pages
                     LstYear = DateTime.Year;
                 }
                 else IsOk = false;
-
-                // Runs through the SelMonth setter, so it always reloads the current month at the
-                // end, replacing whatever month the route asked for.
-                SelMonth = $"{System.DateTime.Now.Year}{System.DateTime.Now.Month}";
             }
         }
 

@@ -3,6 +3,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 using IxmeLor.Pages.Controls;
+using IxmeLor.Shared;
 using System;
 using System.Globalization;
 using System.Resources;

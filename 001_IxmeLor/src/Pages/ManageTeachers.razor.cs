@@ -1,4 +1,5 @@
 using IxmeLor.Pages.Controls;
+using IxmeLor.Shared;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;

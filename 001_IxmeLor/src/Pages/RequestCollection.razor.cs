@@ -12,6 +12,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.JSInterop;
 using IxmeLor.Pages.Controls;
+using IxmeLor.Shared;
 
 namespace IxmeLor.Pages
 {

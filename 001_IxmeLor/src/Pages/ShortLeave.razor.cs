@@ -33,13 +33,14 @@ namespace IxmeLor.Pages
             else if(Kore.Teacher.Admin || TeacherID == Kore.Teacher.ID)
             {
                 // Approval additionally needs admin rights; deletion needs only the check above.
+                LeaveInfo lve = new LeaveInfo() { TeacherID = TeacherID, Type = LeaveInfoType.Short.ToString(), Day = Time };
                 if(PanelType == "approv" && Kore.Teacher.Admin)
                 {
-                    
+                    Msg = await Kore.AllowLeaves(new() { lve }) ? "ඔබ තෝරන ලද නිවාඩු සාර්ථකව අනුමත කරන ලදි." : "Failed To Approve Leave...";
                 }
                 else if(PanelType == "delete")
                 {
-                    
+                    Msg = (await Kore.DeleteShortLeave(lve)).Success ? "නිවාඩු ඉල්ලීම් සාර්ථකව පද්ධතියෙන් ඉවත් කරන ලදී..." : "Failed To Delete Leave...";
                 }
             }
         }

@@ -13,6 +13,8 @@ namespace IxmeLor.Pages.Controls
         [Parameter]
         public TeacherYearHistory Para { get; set; }
         [Parameter]
+        public string ClickUrl { get; set; }
+        [Parameter]
         public EventCallback<TeacherYearHistory> ParaChanged { get; set; }
 
         /// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.AspNetCore.Components;
-using IxmeLor.ViewModels;
+using IxmeLor.Shared;
 
 namespace IxmeLor.Pages.Controls
 {

@@ -1,0 +1,97 @@
+using Bunit;
+using Microsoft.AspNetCore.Components;
+using IxmeLor.Pages;
+using IxmeLor.Shared;
+using Microsoft.Extensions.DependencyInjection;
+using Xunit;
+
+namespace IxmeLor.Tests
+{
+    public class LoginTests : PageTest
+    {
+        private IRenderedComponent<Login> LoginWith(string id, string nic)
+        {
+            var cut = Render<Login>();
+            cut.Find("input[type=text]").Change(id);
+            cut.Find("input[type=password]").Change(nic);
+            cut.Find("a.btn-success").Click();
+            return cut;
+        }
+
+        [Fact]
+        public void EmptyUsernameOrPasswordIsRefused()
+        {
+            var cut = LoginWith("", "x");
+            Assert.Contains("Please Enter Username.", cut.Find(".alert-danger").TextContent);
+            Assert.Equal("Please Enter Username.", Kore.MsgBox.Message);
+
+            cut.Find("input[type=text]").Change(TeacherId);
+            cut.Find("input[type=password]").Change(" ");
+            cut.Find("a.btn-success").Click();
+            Assert.Equal("Please Enter Password.", Kore.MsgBox.Message);
+        }
+
+        [Fact]
+        public void WrongNicIsRefused()
+        {
+            var cut = LoginWith(AdminId, "wrong");
+            cut.WaitForAssertion(() => Assert.Contains("Incorrect Username Or Password.", cut.Find(".alert-danger").TextContent));
+            Assert.False(Kore.IsAuthed);
+            Assert.DoesNotContain("/Dashboard", Uri);
+        }
+
+        [Fact]
+        public void RightNicSavesTheSessionAndOpensTheDashboard()
+        {
+            var cut = LoginWith(AdminId, AdminNic);
+            Eventually(() => Assert.EndsWith("/Dashboard", Uri));
+
+            var saved = JSInterop.Invocations["SetWebStore"].Last().Arguments;
+            Assert.Equal("ut", saved[0]);
+            var next = new ClientKore();
+            Assert.True(next.UseSession((string)saved[1]));
+            Assert.True(next.IsAuthed);
+            Assert.Equal("Nimal Perera", next.Teacher.Name);
+        }
+
+        [Fact]
+        public async Task SavedSessionSignsInAgain()
+        {
+            await SignIn();
+            JSInterop.Setup<string>("GetWebStore", "ut").SetResult(Kore.GetSessionEJSON());
+            Kore.Sessiondetails = new SessionDetails();
+
+            Render<Login>();
+
+            Eventually(() => Assert.EndsWith("/Dashboard", Uri));
+            Assert.Equal(TeacherId, Kore.Teacher.ID);
+        }
+
+        [Fact]
+        public void MessageBoxShowsTheMessageAndItsButtonClearsItAndRunsItsAction()
+        {
+            var ran = false;
+            var cut = Render<MessageBoxComponent>();
+            Kore.MsgBox = new MessageBoxClass("Opps!", "Something happened.")
+            {
+                BgColor = "warning",
+                Buttons = new() { { "My Requests", ("success", () => ran = true) }, { "OK", ("info", null) } }
+            };
+            cut.WaitForAssertion(() => Assert.Contains("Something happened.", cut.Find(".modal-content.bg-warning").TextContent));
+
+            cut.Find("button.btn-success").Click();
+
+            Assert.Null(Kore.MsgBox);
+            Assert.True(ran);
+            Assert.Empty(cut.FindAll(".modal"));
+        }
+
+        [Fact]
+        public void UnknownAddressSaysThereIsNothing()
+        {
+            Services.GetRequiredService<NavigationManager>().NavigateTo("/no/such/page");
+            var cut = Render<App>();
+            Assert.Contains("Sorry, there's nothing at this address.", cut.Markup);
+        }
+    }
+}
