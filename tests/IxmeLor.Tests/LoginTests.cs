@@ -9,41 +9,41 @@ namespace IxmeLor.Tests
 {
     public class LoginTests : PageTest
     {
-        private IRenderedComponent<Login> LoginWith(string id, string nic)
+        private async Task<IRenderedComponent<Login>> LoginWith(string id, string nic)
         {
             var cut = Render<Login>();
-            cut.Find("input[type=text]").Change(id);
-            cut.Find("input[type=password]").Change(nic);
-            cut.Find("a.btn-success").Click();
+            await cut.Find("input[type=text]").ChangeAsync(id);
+            await cut.Find("input[type=password]").ChangeAsync(nic);
+            await cut.Find("a.btn-success").ClickAsync(new());
             return cut;
         }
 
         [Fact]
-        public void EmptyUsernameOrPasswordIsRefused()
+        public async Task EmptyUsernameOrPasswordIsRefused()
         {
-            var cut = LoginWith("", "x");
+            var cut = await LoginWith("", "x");
             Assert.Contains("Please Enter Username.", cut.Find(".alert-danger").TextContent);
             Assert.Equal("Please Enter Username.", Kore.MsgBox.Message);
 
-            cut.Find("input[type=text]").Change(TeacherId);
-            cut.Find("input[type=password]").Change(" ");
-            cut.Find("a.btn-success").Click();
+            await cut.Find("input[type=text]").ChangeAsync(TeacherId);
+            await cut.Find("input[type=password]").ChangeAsync(" ");
+            await cut.Find("a.btn-success").ClickAsync(new());
             Assert.Equal("Please Enter Password.", Kore.MsgBox.Message);
         }
 
         [Fact]
-        public void WrongNicIsRefused()
+        public async Task WrongNicIsRefused()
         {
-            var cut = LoginWith(AdminId, "wrong");
+            var cut = await LoginWith(AdminId, "wrong");
             cut.WaitForAssertion(() => Assert.Contains("Incorrect Username Or Password.", cut.Find(".alert-danger").TextContent));
             Assert.False(Kore.IsAuthed);
             Assert.DoesNotContain("/Dashboard", Uri);
         }
 
         [Fact]
-        public void RightNicSavesTheSessionAndOpensTheDashboard()
+        public async Task RightNicSavesTheSessionAndOpensTheDashboard()
         {
-            var cut = LoginWith(AdminId, AdminNic);
+            var cut = await LoginWith(AdminId, AdminNic);
             Eventually(() => Assert.EndsWith("/Dashboard", Uri));
 
             var saved = JSInterop.Invocations["SetWebStore"].Last().Arguments;
@@ -68,7 +68,7 @@ namespace IxmeLor.Tests
         }
 
         [Fact]
-        public void MessageBoxShowsTheMessageAndItsButtonClearsItAndRunsItsAction()
+        public async Task MessageBoxShowsTheMessageAndItsButtonClearsItAndRunsItsAction()
         {
             var ran = false;
             var cut = Render<MessageBoxComponent>();
@@ -79,7 +79,7 @@ namespace IxmeLor.Tests
             };
             cut.WaitForAssertion(() => Assert.Contains("Something happened.", cut.Find(".modal-content.bg-warning").TextContent));
 
-            cut.Find("button.btn-success").Click();
+            await cut.Find("button.btn-success").ClickAsync(new());
 
             Assert.Null(Kore.MsgBox);
             Assert.True(ran);
