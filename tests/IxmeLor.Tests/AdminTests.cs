@@ -159,19 +159,22 @@ namespace IxmeLor.Tests
             Render<ShortLeave>(ps => ps.Add(p => p.TeacherID, TeacherId).Add(p => p.PanelType, panel).Add(p => p.Time, Ymd(day)));
 
         [Fact]
-        public async Task ApprovesAndDeletesATeachersShortLeave()
+        public async Task ApprovesAndDeletesATeachersShortLeaveThroughTheSavedSession()
         {
-            await SignIn(AdminId, AdminNic);
+            var admin = new ClientKore() { IsLocalHost = true };
+            Assert.NotNull(await admin.Auth(AdminId, AdminNic));
+            JSInterop.Setup<string>("GetWebStore", "ut").SetResult(admin.GetSessionEJSON());
             var day = NextDay();
-            await Kore.SetShortLeave(Leave(TeacherId, LeaveInfoType.Short, day));
+            await admin.SetShortLeave(Leave(TeacherId, LeaveInfoType.Short, day));
 
             var cut = Open("approv", day);
             cut.WaitForAssertion(() => Assert.Equal("ඔබ තෝරන ලද නිවාඩු සාර්ථකව අනුමත කරන ලදි.", cut.Find(".alert").TextContent));
-            Assert.True(Assert.Single((await Kore.GetShortLeave(Ymd(day))).Val).Approved);
+            Assert.True(Assert.Single((await admin.GetShortLeave(Ymd(day))).Val).Approved);
 
+            Kore.Sessiondetails = new SessionDetails();
             cut = Open("delete", day);
             cut.WaitForAssertion(() => Assert.StartsWith("නිවාඩු ඉල්ලීම් සාර්ථකව", cut.Find(".alert").TextContent));
-            Assert.Empty((await Kore.GetShortLeave(Ymd(day))).Val);
+            Assert.Empty((await admin.GetShortLeave(Ymd(day))).Val);
 
             cut = Open("delete", day);
             cut.WaitForAssertion(() => Assert.Equal("Failed To Delete Leave...", cut.Find(".alert").TextContent));
@@ -181,7 +184,7 @@ namespace IxmeLor.Tests
         public void WithoutASignedInTeacherSaysInvalidParameters()
         {
             var cut = Open("delete", NextDay());
-            Assert.Equal("Invalid Parameters...", cut.Find(".alert").TextContent);
+            cut.WaitForAssertion(() => Assert.Equal("Invalid Parameters...", cut.Find(".alert").TextContent));
         }
 
         [Fact]

@@ -14,6 +14,8 @@ namespace IxmeLor.Pages
         private ClientKore Kore { get; set; }
         [Inject]
         private NavigationManager NavMan { get; set; }
+        [Inject]
+        private IJSRuntime JSRuntime { get; set; }
         [Parameter]
         public string TeacherID { get; set; }
         [Parameter]
@@ -25,6 +27,8 @@ namespace IxmeLor.Pages
         protected override async Task OnInitializedAsync()
         {
             await base.OnInitializedAsync();
+            if(Kore.Teacher == null)
+                Kore.UseSession(await JSRuntime.InvokeAsync<string>("GetWebStore", "ut"));
             // A missing login is reported the same way as a missing teacher ID.
             if(TeacherID == null || Kore.Teacher == null)
             {
