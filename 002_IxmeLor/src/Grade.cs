@@ -17,35 +17,35 @@ namespace IxmeLor
         /// <summary>
         /// Grade6
         /// </summary>
-        Grade_6 = 1 << 2,
+        Grade_6 = 1 << 0,
         /// <summary>
         /// Grade 7
         /// </summary>
-        Grade_7 = 1 << 2 | 1 << 0,
+        Grade_7 = 1 << 1,
         /// <summary>
         /// Grade 8
         /// </summary>
-        Grade_8 = 1 << 3 | 1 << 1,
+        Grade_8 = 1 << 2,
         /// <summary>
         /// Grade 9
         /// </summary>
-        Grade_9 = 1 << 3 | 1 << 1 | 1 << 0,
+        Grade_9 = 1 << 3,
         /// <summary>
         /// Grade 10
         /// </summary>
-        Grade_10 = 1 << 3,
+        Grade_10 = 1 << 4,
         /// <summary>
         /// Grade 11
         /// </summary>
-        Grade_11 = 1 << 3 | 1 << 0,
+        Grade_11 = 1 << 5,
         /// <summary>
         /// Grade 12
         /// </summary>
-        Grade_12 = 1 << 3 | 1 << 2 | 1 << 1,
+        Grade_12 = 1 << 6,
         /// <summary>
         /// Grade 13
         /// </summary>
-        Grade_13 = 1 << 3 | 1 << 2 | 1 << 1 | 1 << 0,
+        Grade_13 = 1 << 7,
 
         #region SectionDeclaration
         ///<summary>

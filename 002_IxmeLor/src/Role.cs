@@ -34,11 +34,11 @@ namespace IxmeLor
         /// 非教师发信人。
         /// 通知可以由非教研的人发出。
         /// </summary>
-        NonEduStaff = 0,
+        NonEduStaff = 1 << 5,
         /// <summary>
         /// 公告接受者。
         /// </summary>
-        AnounceReceiver = 1 << 0,
+        AnounceReceiver = 1 << 6,
 
         /// <summary>
         /// 公告发布者。
@@ -49,7 +49,7 @@ namespace IxmeLor
         /// 教师监察员.
         /// 表示一个教师对其他教师有监察权。
         /// </summary>
-        TeacherMonitor = (1 << 0) | (1 << 1) | (1 << 2),
+        TeacherMonitor = 1 << 7,
 
         /// <summary>
         /// 教师管理者
@@ -85,7 +85,7 @@ namespace IxmeLor
         /// 转赠的验证器。
         /// 用与转赠课程验证的。
         /// </summary>
-        TransmitValidators = (1 << 1) | (1 << 3) | (1 << 4),
+        TransmitValidators = 1 << 8,
         #endregion 
     }
 }

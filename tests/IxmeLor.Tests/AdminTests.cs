@@ -40,6 +40,10 @@ namespace IxmeLor.Tests
             await Fill(cut, "#tchModal", "Z100", "Ruwan Jayasuriya", "951234567V");
             cut.WaitForAssertion(() => cut.Find("#tchModal .alert-success"));
             Assert.Equal("Ruwan Jayasuriya", (await Kore.GetTeacher("Z100")).Val.Name);
+            await cut.Find("#tchModal .modal-footer .btn-success").ClickAsync(new());
+            await Fill(cut, "#tchModal", "Z100", "Someone Else", "1");
+            Assert.Equal("Teacher Id Alredy Exists In The System...", cut.Find("#tchModal .alert-danger").TextContent);
+            Assert.Equal("Ruwan Jayasuriya", (await Kore.GetTeacher("Z100")).Val.Name);
 
             cut = Render<ManageTeachers>();
             cut.WaitForAssertion(() => Assert.Contains("Z100", cut.Find("#myTable tbody").TextContent));
@@ -117,6 +121,7 @@ namespace IxmeLor.Tests
         {
             var cut = await Open();
             Assert.Equal(2, cut.FindAll("#genl tbody tr").Count);
+            Assert.Equal(cut.FindAll("#shortl tbody tr > *").Count, cut.FindAll("#shortl thead th").Count);
 
             await Press(cut, "Accept Request", "T001-General", "T002-Short-sh");
 
@@ -146,6 +151,14 @@ namespace IxmeLor.Tests
 
             await cut.Find(".nav-tabs li").ClickAsync(new());
             Assert.Empty(cut.FindAll("input[type=checkbox][checked]"));
+            await Press(cut, "Accept Request");
+            Assert.Equal("Warning!", Kore.MsgBox.Title);
+
+            await cut.Find("#checkbox-T001-General").ChangeAsync(true);
+            Kore.Teacher.Nic = "refused";
+            await cut.Find(".input-group-append button").ClickAsync(new());
+            cut.WaitForState(() => !Kore.IsLoading);
+            Kore.Teacher.Nic = AdminNic;
             await Press(cut, "Accept Request");
             Assert.Equal("Warning!", Kore.MsgBox.Title);
             await Press(cut, "Decline Request");

@@ -50,6 +50,7 @@ namespace IxmeLor.Tests
             var cut = Open();
 
             Assert.Equal("Nimal Perera", cut.Find("h2").TextContent);
+            Assert.Equal(DateTime.Now.ToString("yyyy-MM-dd"), cut.Find("#dayModal input[type=date]").GetAttribute("min"));
             var charts = cut.FindAll($"a[href='/LeaveReqs/my/{DateTime.Now.Year}{DateTime.Now.Month}/true'] .circle-chart");
             Assert.Equal(new[] { "0%General Leave", "5%Sick Leave", "0%Short Leave" }, charts.Select(c => string.Concat(c.QuerySelectorAll("text").Select(t => t.TextContent))));
             Assert.NotNull(cut.Find("a[href='/Requests']"));
@@ -174,6 +175,10 @@ namespace IxmeLor.Tests
                 Assert.NotNull(cut.Find($"{modal} .modal-body .alert-danger"));
                 Assert.Empty(cut.FindAll($"{modal} .modal-footer .btn-danger"));
             }
+            await cut.Find("#dayModal .alert-dark a").ClickAsync(new());
+            Assert.Empty(cut.FindAll("#dayModal .modal-body .alert-danger"));
+            Assert.NotNull(cut.Find("#dayModal textarea"));
+            await cut.Find("#dayModal .alert-dark a").ClickAsync(new());
             await cut.Find("#dayModal .modal-body .alert-warning a").ClickAsync(new());
             await Submit(cut, "#dayModal");
             cut.WaitForAssertion(() => cut.Find("#dayModal .modal-body .alert-success"));

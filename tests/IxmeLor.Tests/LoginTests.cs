@@ -3,6 +3,7 @@ using Microsoft.AspNetCore.Components;
 using IxmeLor.Pages;
 using IxmeLor.Shared;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.JSInterop;
 using Xunit;
 
 namespace IxmeLor.Tests
@@ -52,6 +53,15 @@ namespace IxmeLor.Tests
             Assert.True(next.UseSession((string)saved[1]));
             Assert.True(next.IsAuthed);
             Assert.Equal("Nimal Perera", next.Teacher.Name);
+        }
+
+        [Fact]
+        public async Task StorageTheBrowserRefusesStillSignsInForThisVisit()
+        {
+            JSInterop.SetupVoid("SetWebStore", _ => true).SetException(new JSException("The quota has been exceeded."));
+            await LoginWith(AdminId, AdminNic);
+            Eventually(() => Assert.EndsWith("/Dashboard", Uri));
+            Assert.False(Kore.IsLoading);
         }
 
         [Fact]

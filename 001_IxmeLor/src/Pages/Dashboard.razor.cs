@@ -47,7 +47,7 @@ namespace IxmeLor.Pages
         protected override async void OnAfterRender(bool firstRender)
         {
             base.OnAfterRender(firstRender);
-            await AuthKore();
+            try{await AuthKore();}catch(JSException ex){Kore.LogErr(ex);}
             GetTeacherHistory=await Kore.GetTeacherHistory();
             if(!Kore.IsAuthed || Kore.Teacher==null)
             {
@@ -105,12 +105,10 @@ namespace IxmeLor.Pages
             // rendering while navigation happens.
             if (IsOk && Kore.Teacher != null)
             {
-                // Month and day are not zero-padded here, so single-digit months and days produce
-                // one-digit parts. Unlike the bound value below, these bounds are not in the
-                // two-digit date form.
-                var minDay = $"{DateTime.Now.Year}-{DateTime.Now.Month}-{DateTime.Now.Day}";
+                // The bounds use the same two-digit date form as the bound value below.
+                var minDay = DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
                 // The upper bound is the same month and day one year ahead.
-                var maxDay = $"{DateTime.Now.Year + 1}-{DateTime.Now.Month}-{DateTime.Now.Day}";
+                var maxDay = DateTime.Now.AddYears(1).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
                 builder.OpenElement(0, "div");
                 builder.AddAttribute(1, "class", "container-mobile");
                 builder.AddAttribute(2, "style", "margin-top:20px");
@@ -279,7 +277,7 @@ namespace IxmeLor.Pages
                         builder.CloseElement();
                         builder.CloseElement();
                     }
-                    else if (!CanReqGen && !Gen_Ur)
+                    else if (!CanReqGen && !Gen_Ur && !Gen_Mul)
                     {
                         builder.AddMarkupContent(111, "<div class=\"alert alert-danger\">\n                                                    සමාවන්න... දැනටමත් ගුරුවරුන් දහ දෙනෙක් සාමාන්\u200Dය නිවාඩු ලබාගෙන ඇති හෙයින් ඔබට සාමාන්\u200Dය නිවාඩුවක් ලබා ගත නොහැක. එමනිසා ලෙඩ නිවාඩුවක් දමන්න. ගැටළුවක් ඇත්නම් පාසල් කළමනාකාරිත්වය සම්බන්ධ කරගන්න...\n                                                    <a class=\"btn btn-rounded btn-dark\" style=\"width:100%\">My Leave Requests</a></div>\n                                                ");
                         builder.OpenElement(112, "div");
@@ -803,9 +801,13 @@ namespace IxmeLor.Pages
                 builder.AddMarkupContent(458, "\n                                ");
                 builder.OpenElement(459, "div");
                 builder.AddAttribute(460, "class", "modal-footer");
-                // This Cancel does not clear ShoMsg, so a finished result is still shown the next
-                // time the short modal is opened, until Ok or the close button clears it.
-                builder.AddMarkupContent(461, "<button type=\"button\" class=\"btn btn-warning\" data-dismiss=\"modal\">Cancel</button>");
+                builder.OpenElement(461, "button");
+                builder.AddAttribute(482, "type", "button");
+                builder.AddAttribute(483, "class", "btn btn-warning");
+                builder.AddAttribute(484, "data-dismiss", "modal");
+                builder.AddAttribute(485, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => { ShoMsg = ""; }));
+                builder.AddContent(486, "Cancel");
+                builder.CloseElement();
                 // The short footer follows the general footer without the multi-day case. Submit
                 // needs no result, no booking, and either free quota or the urgent flag.
                 if (String.IsNullOrWhiteSpace(ShoMsg) && !IsGenB && !IsSicB && !IsShoB)

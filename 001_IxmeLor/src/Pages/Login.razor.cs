@@ -118,8 +118,9 @@ namespace IxmeLor.Pages
         {
             base.OnAfterRender(firstRender);
             // This runs after every render, not only the first one. So any re-render re-reads
-            // browser storage and redirects once Kore.IsAuthed is true.
-            await AuthKore();
+            // browser storage and redirects once Kore.IsAuthed is true. Storage the browser refuses
+            // is logged, and the session then lasts only for this visit.
+            try { await AuthKore(); } catch (JSException ex) { Kore.LogErr(ex); }
             if (Kore.IsAuthed)
             {
                 NavMan.NavigateTo("/Dashboard", false);
@@ -180,8 +181,9 @@ namespace IxmeLor.Pages
             if (Kore.IsAuthed)
             {
                 // Store the session under the key "ut" before navigating, so AuthKore can restore
-                // it on a later load.
-                await JSRuntime.InvokeVoidAsync("SetWebStore", "ut", Kore.GetSessionEJSON());
+                // it on a later load. If the browser refuses, the sign-in still goes on for this
+                // visit.
+                try { await JSRuntime.InvokeVoidAsync("SetWebStore", "ut", Kore.GetSessionEJSON()); } catch (JSException ex) { Kore.LogErr(ex); }
                 // If Kore.IsAuthed is false here, the overlay stays on and no navigation happens.
                 Kore.IsLoading = false;
                 NavMan.NavigateTo("/Dashboard", false);

@@ -57,7 +57,8 @@ namespace IxmeLor.Pages
                 // check in AddTch never see null.
                 if (Kore.TeacherCache == null) Kore.TeacherCache = new List<Teacher>();
 
-                // This snapshot of IDs is built only here, and AddTch checks new IDs against it.
+                // This snapshot of IDs is built here and kept by AddTch and DelTch, and AddTch
+                // checks new IDs against it.
                 TchIds = Kore.TeacherCache.Select(s => s.ID).ToList();
 
                 Kore.IsLoading = false;
@@ -125,6 +126,7 @@ namespace IxmeLor.Pages
                 // the Ok button, and to hide the input form. Any other non-blank value is shown as
                 // an error.
                 AddMsg = string.Format("1");
+                TchIds.Add(tch.ID);
                 Kore.MsgBox = new MessageBoxClass("Success!", "ගුරුවරයා සාර්ථකව පද්ධතියට Add කර ගන්නා ලදී.") { BgColor = "success" };
             }
 
@@ -211,6 +213,7 @@ namespace IxmeLor.Pages
                     // Same "1" sentinel. The delete modal hides its warnings, its fields and its
                     // confirm box while DelMsg is "1".
                     DelMsg = string.Format("1");
+                    TchIds.Remove(delSeltchId);
                     Kore.MsgBox = new MessageBoxClass("Success!", "ගුරුවරයා සාර්ථකව පද්ධතියෙන් ඉවත් කරන ලදී.") { BgColor = "success" };
                 }
 

@@ -31,7 +31,7 @@ namespace IxmeLor.Pages
             "<thead><tr><th>#</th><th>ID</th><th>Name</th><th>Type</th><th>Reason</th><th>Period</th><th>Urgent</th></tr></thead>";
 
         private const string ShortHead =
-            "<thead><tr><th>ID</th><th>Name</th><th>Type</th><th>Reason</th><th>Period</th></tr></thead>";
+            "<thead><tr><th>#</th><th>ID</th><th>Name</th><th>Type</th><th>Reason</th><th>Period</th><th>Urgent</th></tr></thead>";
 
         private static readonly string[] TabLinks =
         {
@@ -394,10 +394,9 @@ namespace IxmeLor.Pages
 
 
             // A null result becomes an empty LeaveDay so the row count expressions and
-            // Accept/Decline can read its lists. The selection maps are left as they were in that
-            // case.
+            // Accept/Decline can read its lists, and the selection maps are then emptied too.
             if (LeaveDay == null) LeaveDay = new LeaveDay();
-            else if (LeaveDay != null)
+            if (LeaveDay != null)
             {
                 // Every selection starts unticked after a load, and that is also how Accept and
                 // Decline clear the ticks once they have sent a batch. Add throws if one TeacherID
