@@ -30,9 +30,6 @@ namespace IxmeLor.Pages
         private const string TypeHead =
             "<thead><tr><th>#</th><th>ID</th><th>Name</th><th>Type</th><th>Reason</th><th>Period</th><th>Urgent</th></tr></thead>";
 
-        private const string ShortHead =
-            "<thead><tr><th>#</th><th>ID</th><th>Name</th><th>Type</th><th>Reason</th><th>Period</th><th>Urgent</th></tr></thead>";
-
         private static readonly string[] TabLinks =
         {
             "<a href=\"#allr\" data-toggle=\"tab\" aria-expanded=\"false\" class=\"nav-link active\">All</a>",
@@ -149,7 +146,7 @@ namespace IxmeLor.Pages
                 builder.CloseRegion();
 
                 builder.OpenRegion(50);
-                RenderTabPane(builder, "shortl", "tab-pane", null, ShortHead,
+                RenderTabPane(builder, "shortl", "tab-pane", null, TypeHead,
                     LeaveDay == null ? 0 : LeaveDay.ShortLeaves.Count,
                     b => RenderLeaveRows(b, LeaveDay.ShortLeaves, LeaveInfoType.Short, "-sh"));
                 builder.CloseRegion();
@@ -396,21 +393,18 @@ namespace IxmeLor.Pages
             // A null result becomes an empty LeaveDay so the row count expressions and
             // Accept/Decline can read its lists, and the selection maps are then emptied too.
             if (LeaveDay == null) LeaveDay = new LeaveDay();
-            if (LeaveDay != null)
-            {
-                // Every selection starts unticked after a load, and that is also how Accept and
-                // Decline clear the ticks once they have sent a batch. Add throws if one TeacherID
-                // appears twice in the same group, so each teacher may hold at most one leave per
-                // group for a day.
-                Sel[LeaveInfoType.General].Clear();
-                foreach (var i in LeaveDay.GenaralLeaves) { Sel[LeaveInfoType.General].Add(i.TeacherID, false); }
+            // Every selection starts unticked after a load, and that is also how Accept and
+            // Decline clear the ticks once they have sent a batch. Add throws if one TeacherID
+            // appears twice in the same group, so each teacher may hold at most one leave per
+            // group for a day.
+            Sel[LeaveInfoType.General].Clear();
+            foreach (var i in LeaveDay.GenaralLeaves) { Sel[LeaveInfoType.General].Add(i.TeacherID, false); }
 
-                Sel[LeaveInfoType.Sick].Clear();
-                foreach (var i in LeaveDay.SickLeaves) { Sel[LeaveInfoType.Sick].Add(i.TeacherID, false); }
+            Sel[LeaveInfoType.Sick].Clear();
+            foreach (var i in LeaveDay.SickLeaves) { Sel[LeaveInfoType.Sick].Add(i.TeacherID, false); }
 
-                Sel[LeaveInfoType.Short].Clear();
-                foreach (var i in LeaveDay.ShortLeaves) { Sel[LeaveInfoType.Short].Add(i.TeacherID, false); }
-            }
+            Sel[LeaveInfoType.Short].Clear();
+            foreach (var i in LeaveDay.ShortLeaves) { Sel[LeaveInfoType.Short].Add(i.TeacherID, false); }
 
             // Set only after the load, so the heading shows the day whose data is on screen.
             // MinValue means nothing has been loaded yet, and the heading then leaves the date
