@@ -6,4 +6,4 @@ dotnet build stubs/LeaveApi || exit 1
 dotnet stubs/LeaveApi/bin/Debug/net10.0/LeaveApi.dll &
 stub=$!
 trap 'kill $stub' EXIT
-dotnet run --project 001_IxmeLor/src --urls http://localhost:5000
+dotnet run --project IxmeLor --urls http://localhost:5000
