@@ -19,7 +19,7 @@ namespace IxmeLor.Pages
         [Inject] private ClientKore Kore { get; set; }
         [Inject] private NavigationManager NavMan { get; set; }
         private bool IsOk = true;
-        private TeacherYearHistory GetTeacherHistory { get; set; }
+        private TeacherYearHistory TeacherHistory { get; set; }
         /// <summary>
         /// All three dates start at today's date with no time part, matching the date inputs' day
         /// precision.
@@ -48,7 +48,7 @@ namespace IxmeLor.Pages
         {
             base.OnAfterRender(firstRender);
             try{await AuthKore();}catch(JSException ex){Kore.LogErr(ex);}
-            GetTeacherHistory=await Kore.GetTeacherHistory();
+            TeacherHistory=await Kore.GetTeacherHistory();
             if(!Kore.IsAuthed || Kore.Teacher==null)
             {
                 NavMan.NavigateTo("/");
@@ -64,11 +64,11 @@ namespace IxmeLor.Pages
 		private string Gen_Res;
 		private string Sic_Res;
         private string Sho_Res;
-        private SelOption Show_T;
+        private SelOption Sho_T;
         private SelOption Sic_T;
         private SelOption Gen_T;
         private bool Gen_Ur;
-        private bool Show_Ur;
+        private bool Sho_Ur;
 		private bool Gen_Mul;
 		private bool Sic_Mul;
         private bool CanReqGen;
@@ -133,7 +133,7 @@ namespace IxmeLor.Pages
                 builder.CloseElement();
                 builder.AddMarkupContent(17, "\n        ");
                 builder.OpenComponent<LevChart>(18);
-                builder.AddAttribute(19, "Para", GetTeacherHistory);
+                builder.AddAttribute(19, "Para", TeacherHistory);
                 // Year and month are joined with no separator. With month 3 the segment ends in
                 // "3", and with month 11 it ends in "11".
                 builder.AddAttribute(20, "ClickUrl", $"/LeaveReqs/my/{DateTime.Now.Year}{DateTime.Now.Month}/true");
@@ -710,7 +710,7 @@ namespace IxmeLor.Pages
                         builder.CloseElement();
                         builder.CloseElement();
                     }
-                    else if (!CanReqSho && !Show_Ur)
+                    else if (!CanReqSho && !Sho_Ur)
                     {
                         builder.AddMarkupContent(397, "<div class=\"alert alert-danger\">සමාවන්න... දැනටමත් ගුරුවරුන් හයදෙනෙක් නිවාඩු ඉල්ලා ඇති හෙයින් නිවාඩු ලබාදීමට නොහැකිය. ඔබට ගැටළුවක් ඇත්නම් කරුණාකර පාසල් කළමනාකාරිත්වයේ සම්බන්ධ කරගන්න...</div>\n                                                ");
                         builder.OpenElement(398, "div");
@@ -719,14 +719,14 @@ namespace IxmeLor.Pages
                         builder.OpenElement(401, "a");
                         builder.AddAttribute(402, "class", "btn btn-rounded btn-info text-white mt-20");
                         builder.AddAttribute(403, "style", "width:100%");
-                        builder.AddAttribute(404, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => { Show_Ur = true; StateHasChanged(); }));
+                        builder.AddAttribute(404, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => { Sho_Ur = true; StateHasChanged(); }));
                         builder.AddContent(405, "Request");
                         builder.CloseElement();
                         builder.CloseElement();
                     }
                     else
                     {
-                        if (Show_Ur)
+                        if (Sho_Ur)
                         {
                             builder.AddMarkupContent(406, "<div class=\"alert alert-danger\">ඔබ මේ නිවාඩුව ඉල්ලන්නේ හැරිය නොහැකි අත්\u200Dයවශ්\u200Dය කාරණාවක් නිසා තමාගේ නිවාඩු ඉල්ලීම ගැන නිවාඩු ඉල්ලීම පද්ධතිය භාර ගුරුවරයාට දුරකථන මාර්ගයෙන් දැනුවත් කරනවා නම් හොඳයි...</div>");
                         }
@@ -740,8 +740,8 @@ namespace IxmeLor.Pages
                         builder.AddAttribute(414, "id", "customRadio1");
                         builder.AddAttribute(415, "name", "customRadio");
                         builder.AddAttribute(416, "class", "custom-control-input");
-                        builder.AddAttribute(417, "checked", Show_T == SelOption.O1);
-                        builder.AddAttribute(418, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => { Show_T = SelOption.O1; }));
+                        builder.AddAttribute(417, "checked", Sho_T == SelOption.O1);
+                        builder.AddAttribute(418, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => { Sho_T = SelOption.O1; }));
                         builder.CloseElement();
                         builder.AddMarkupContent(419, "\n                                                        ");
                         builder.AddMarkupContent(420, "<label class=\"custom-control-label\" for=\"customRadio1\">7.30 A.M - 8.30 A.M</label>");
@@ -754,8 +754,8 @@ namespace IxmeLor.Pages
                         builder.AddAttribute(426, "id", "customRadio2");
                         builder.AddAttribute(427, "name", "customRadio");
                         builder.AddAttribute(428, "class", "custom-control-input");
-                        builder.AddAttribute(429, "checked", Show_T == SelOption.O2);
-                        builder.AddAttribute(430, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => { Show_T = SelOption.O2; }));
+                        builder.AddAttribute(429, "checked", Sho_T == SelOption.O2);
+                        builder.AddAttribute(430, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => { Sho_T = SelOption.O2; }));
                         builder.CloseElement();
                         builder.AddMarkupContent(431, "\n                                                        ");
                         builder.AddMarkupContent(432, "<label class=\"custom-control-label\" for=\"customRadio2\">12.30 P.M - 1.30 P.M</label>");
@@ -768,8 +768,8 @@ namespace IxmeLor.Pages
                         builder.AddAttribute(438, "id", "customRadio3");
                         builder.AddAttribute(439, "name", "customRadio");
                         builder.AddAttribute(440, "class", "custom-control-input");
-                        builder.AddAttribute(441, "checked", Show_T == SelOption.O3);
-                        builder.AddAttribute(442, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => { Show_T = SelOption.O3; }));
+                        builder.AddAttribute(441, "checked", Sho_T == SelOption.O3);
+                        builder.AddAttribute(442, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => { Sho_T = SelOption.O3; }));
                         builder.CloseElement();
                         builder.AddMarkupContent(443, "\n                                                        ");
                         builder.AddMarkupContent(444, "<label class=\"custom-control-label\" for=\"customRadio3\">Other Time</label>");
@@ -812,7 +812,7 @@ namespace IxmeLor.Pages
                 // needs no result, no booking, and either free quota or the urgent flag.
                 if (String.IsNullOrWhiteSpace(ShoMsg) && !IsGenB && !IsSicB && !IsShoB)
                 {
-                    if (CanReqSho || Show_Ur)
+                    if (CanReqSho || Sho_Ur)
                     {
                         builder.OpenElement(462, "button");
                         builder.AddAttribute(463, "type", "button");
@@ -1061,12 +1061,12 @@ namespace IxmeLor.Pages
             await GetInfo(Sho_Day);
             if(IsGenB || IsSicB || IsShoB)
             {}
-            else if(CanReqSho || Show_Ur)
+            else if(CanReqSho || Sho_Ur)
             {
                 Kore.IsLoading=true;
                 StateHasChanged();
                 var res=await Kore.SetShortLeave(new LeaveInfo(){Day=Sho_Day.ToString("yyyy-MM-dd"),TeacherID=Kore.Teacher.ID,TeacherName=Kore.Teacher.Name,
-                Reason=Sho_Res,Type=LeaveInfoType.Short.ToString(),TimeSpan=Show_T==SelOption.O1?"7.30 A.M - 8.30 A.M":(Show_T==SelOption.O2?"12.30 P.M - 1.30 P.M":"Other"),IsUrgent=Show_Ur});
+                Reason=Sho_Res,Type=LeaveInfoType.Short.ToString(),TimeSpan=Sho_T==SelOption.O1?"7.30 A.M - 8.30 A.M":(Sho_T==SelOption.O2?"12.30 P.M - 1.30 P.M":"Other"),IsUrgent=Sho_Ur});
                 if(!res.Success)
                 {
                     if(res.Code==1)
@@ -1077,7 +1077,7 @@ namespace IxmeLor.Pages
                 else{ShoMsg="1";Kore.MsgBox=new MessageBoxClass("Success!","ඔබගේ නිවාඩු ඉල්ලීම සාර්ථකව සටහන් විණි. පද්ධතිය භාවිතා කළ ඔබට ස්තුතියි."){BgColor="success"};}
             }
             // The short form resets the date, reason and urgency but keeps the selected time slot.
-            Sho_Day=new DateTime(DateTime.Now.Year,DateTime.Now.Month,DateTime.Now.Day);Sho_Res="";Show_Ur=false;
+            Sho_Day=new DateTime(DateTime.Now.Year,DateTime.Now.Month,DateTime.Now.Day);Sho_Res="";Sho_Ur=false;
             Kore.IsLoading=false;
             StateHasChanged();
         }
