@@ -872,7 +872,7 @@ namespace IxmeLor.Pages
         /// client's current session written back to web storage under the same key, so the next
         /// load can reuse it.
         /// </summary>
-        private async System.Threading.Tasks.Task AuthKore()
+        private async Task AuthKore()
         {
             var ck=await JSRuntime.InvokeAsync<string>("GetWebStore","ut");
             if(!Kore.UseSession(ck))
@@ -892,7 +892,7 @@ namespace IxmeLor.Pages
             LeaveDay=res.Val;
             // A missing result is replaced by an empty LeaveDay, so the count and membership
             // checks below always see a day object rather than null.
-            if(LeaveDay==null || LeaveDay==null)
+            if(LeaveDay==null)
                 LeaveDay=new LeaveDay();
             CanReqGen=false;
             // The general quota is "strictly fewer than the maximum". With a maximum of 10, a day

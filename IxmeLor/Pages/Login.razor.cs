@@ -62,8 +62,8 @@ namespace IxmeLor.Pages
             builder.AddAttribute(20, "class", "form-control");
             // This and the next two lines make a two-way binding. The onchange event fires when
             // the field loses focus, so tch.ID changes only after the user leaves the input.
-            builder.AddAttribute(21, "value", BindConverter.FormatValue(tch.ID, (CultureInfo)null));
-            builder.AddAttribute(22, "onchange", EventCallback.Factory.CreateBinder(this, value => tch.ID = value, tch.ID, (CultureInfo)null));
+            builder.AddAttribute(21, "value", BindConverter.FormatValue(tch.ID));
+            builder.AddAttribute(22, "onchange", EventCallback.Factory.CreateBinder(this, value => tch.ID = value, tch.ID));
             builder.SetUpdatesAttributeName("value");
             builder.CloseElement();
             builder.CloseElement();
@@ -75,8 +75,8 @@ namespace IxmeLor.Pages
             builder.OpenElement(27, "input");
             builder.AddAttribute(28, "type", "password");
             builder.AddAttribute(29, "class", "form-control");
-            builder.AddAttribute(30, "value", BindConverter.FormatValue(tch.Nic, (CultureInfo)null));
-            builder.AddAttribute(31, "onchange", EventCallback.Factory.CreateBinder(this, value => tch.Nic = value, tch.Nic, (CultureInfo)null));
+            builder.AddAttribute(30, "value", BindConverter.FormatValue(tch.Nic));
+            builder.AddAttribute(31, "onchange", EventCallback.Factory.CreateBinder(this, value => tch.Nic = value, tch.Nic));
             builder.SetUpdatesAttributeName("value");
             builder.CloseElement();
             builder.CloseElement();

@@ -125,7 +125,7 @@ namespace IxmeLor.Pages
                 // "1" is a sentinel. The markup checks AddMsg == "1" to show the success alert and
                 // the Ok button, and to hide the input form. Any other non-blank value is shown as
                 // an error.
-                AddMsg = string.Format("1");
+                AddMsg = "1";
                 TchIds.Add(tch.ID);
                 Kore.MsgBox = new MessageBoxClass("Success!", "ගුරුවරයා සාර්ථකව පද්ධතියට Add කර ගන්නා ලදී.") { BgColor = "success" };
             }
@@ -168,7 +168,7 @@ namespace IxmeLor.Pages
             {
                 // Same "1" sentinel as AddMsg. The edit modal's markup keys its success view on
                 // it.
-                EditMsg = string.Format("1");
+                EditMsg = "1";
                 Kore.MsgBox = new MessageBoxClass("Success!", "ගුරුවරයා සාර්ථකව පද්ධතියට Save කර ගන්නා ලදී.") { BgColor = "success" };
             }
 
@@ -212,7 +212,7 @@ namespace IxmeLor.Pages
                 {
                     // Same "1" sentinel. The delete modal hides its warnings, its fields and its
                     // confirm box while DelMsg is "1".
-                    DelMsg = string.Format("1");
+                    DelMsg = "1";
                     TchIds.Remove(delSeltchId);
                     Kore.MsgBox = new MessageBoxClass("Success!", "ගුරුවරයා සාර්ථකව පද්ධතියෙන් ඉවත් කරන ලදී.") { BgColor = "success" };
                 }

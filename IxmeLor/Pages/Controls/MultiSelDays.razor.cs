@@ -60,7 +60,7 @@ namespace IxmeLor.Pages.Controls
             }
             else
             {
-                System.Console.WriteLine(string.Format("{0}", A_T));
+                System.Console.WriteLine(A_T);
                 // SelOption also has O3 and O4, and only O1 and O2 are accepted here.
                 if (!(A_T == SelOption.O1 || A_T == SelOption.O2))
                 {
@@ -141,7 +141,7 @@ namespace IxmeLor.Pages.Controls
                 {
                     // The results "success" and "danger" map to Bootstrap's table-success and
                     // table-danger row colours.
-                    this.CheckRes[i.Key] = i.Value.CanReq ? "success" : "danger" ?? "";
+                    this.CheckRes[i.Key] = i.Value.CanReq ? "success" : "danger";
                     if (!i.Value.CanReq)
                     {
                         // The leave type arrives as a string and is matched against the enum
